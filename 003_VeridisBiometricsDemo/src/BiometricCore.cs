@@ -60,9 +60,11 @@ namespace VeridisBiometrics_Demo
                 BiometricCapture.StartSDK(instance);
                 instance.popUp = new PopUp();
             }
-            // Each enroll window gets a fresh merge object, so samples from an earlier enrollment
-            // never mix into the new template.
+            // Each enroll window gets a fresh merge object and no earlier template, so samples and
+            // templates from an earlier enrollment, verify or identify never mix into the new one.
             instance.bioMerge = new BiometricSampleMerge(BiometricModality.Fingerprint);
+            instance.bioTemplate = null;
+            instance.PrevTemplate = null;
             instance.enroll = _enroll;
             return instance;
         }

@@ -80,6 +80,8 @@ namespace Veridis.Biometric
                 return;
             }
             byte[] bytes = ReadWhenWritten(_path);
+            // The file is taken, so the same image can be copied in again.
+            File.Delete(_path);
             BiometricSample sample;
             using (Image image = Image.FromStream(new MemoryStream(bytes)))
             {
