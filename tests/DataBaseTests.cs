@@ -84,6 +84,8 @@ namespace Security.Tests
         {
             DataBase.CreatePerson(NewPerson("U-1", "Oleg", 1, 2));
             DataBase.UpdatePerson(NewPerson("U-1", "Oleg Ivanov", 5));
+            // Another document that differs only by case and an underscore keeps these fingers.
+            DataBase.CreatePerson(NewPerson("u_1", "Olga", 6));
             Person person = new Person { Doc = "U-1" };
             DataBase.ReadPerson(ref person);
             DataBase.ReadPersonData(ref person);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Linq;
 using Sample_DB;
 using Sample_DB.Interfaces;
@@ -34,6 +35,15 @@ namespace Security.Tests
             Assert.True(db.ReadTemplate(1, out identifier, ref tpt));
             Assert.Equal("big", identifier);
             Assert.Equal(big, tpt);
+
+            // A failed insert on a locked file leaves the store usable.
+            using (SQLiteConnection other = new SQLiteConnection("Data Source=DratavexSample.db3"))
+            {
+                other.Open();
+                other.BeginTransaction();
+                Assert.ThrowsAny<SQLiteException>(() => db.InsertTemplate("locked", new byte[] { 1 }));
+            }
+            Assert.True(db.InsertTemplate("locked", new byte[] { 1 }));
         }
 
         [Fact]

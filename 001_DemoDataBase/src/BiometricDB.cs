@@ -111,9 +111,7 @@ namespace Demo_DataBase
         public static int Clear(string _personId, SQLiteConnection _conn, SQLiteCommand _comm)
         {
             _conn.Open();
-            // LIKE means % or _ in the document number act as wildcards here, unlike the exact
-            // match in Remove.
-            _comm.CommandText = "DELETE FROM person_tpt WHERE person_id LIKE @personId";
+            _comm.CommandText = "DELETE FROM person_tpt WHERE person_id=@personId";
             _comm.Parameters.AddWithValue("@personId", _personId);
             _comm.ExecuteNonQuery();
             _comm.Parameters.Clear();

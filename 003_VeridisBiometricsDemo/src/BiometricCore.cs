@@ -241,7 +241,7 @@ namespace VeridisBiometrics_Demo
 
         /// <summary>
         /// The first sample of an enrollment is accepted unconditionally; each later one must match
-        /// the previous template at high security to be merged.
+        /// the previous accepted template at high security to be merged.
         /// </summary>
         public void Enroll()
         {
@@ -254,6 +254,7 @@ namespace VeridisBiometrics_Demo
             if (PrevTemplate == null || r1.Match && enroll != null)
             {
                 bioMerge.Add(bioSample);
+                PrevTemplate = bioTemplate;
                 // The sample is merged before it is converted to WSQ for display.
                 bioSample.Convert(VImageFormat.WSQ, Compression.WSQ_15);
                 enroll.ChangeImage(bioSample.buffer);
@@ -307,8 +308,8 @@ namespace VeridisBiometrics_Demo
                 
                 if (state == 2)
                 {
-                    // PrevTemplate keeps the template from the prior sample; bioTemplate is then
-                    // replaced by the new capture so Enroll can compare them.
+                    // PrevTemplate keeps the last accepted sample's template (none before the first);
+                    // bioTemplate is then replaced by the new capture so Enroll can compare them.
                     if (PrevTemplate == null)
                         PrevTemplate = bioTemplate;
                     bioTemplate = new BiometricTemplate(sample, BiometricTemplateFormat.Veridis3X);
@@ -317,11 +318,11 @@ namespace VeridisBiometrics_Demo
                 }
                 if (state == 0)
                 {
-                    // Converting to WSQ rewrites bioSample.buffer, which the popup then displays;
-                    // Identify then builds its sample from this converted buffer.
+                    // Identify builds its sample from the raw buffer before converting to WSQ
+                    // rewrites bioSample.buffer, which the popup then displays.
+                    Demo_DataBase.Person p = Identify(main.People);
                     bioSample.Convert(VImageFormat.WSQ, Compression.WSQ_15);
                     popUp.Dispatcher.BeginInvoke((Action)(() => popUp.SetImage(bioSample.buffer)));
-                    Demo_DataBase.Person p = Identify(main.People);
                     if (p != null)
                     {
                         AddUpWindow au = null;

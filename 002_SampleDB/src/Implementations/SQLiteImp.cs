@@ -56,19 +56,24 @@ namespace Sample_DB.Implementations
             // is required.
             Connection.Open();
 
-            Command.CommandText = "INSERT INTO templates (identifier, tpt_data) VALUES (@identifier, @tpt)";
+            try
+            {
+                Command.CommandText = "INSERT INTO templates (identifier, tpt_data) VALUES (@identifier, @tpt)";
 
-            // The shared command still holds parameters from earlier calls; clearing keeps stale
-            // values from binding.
-            Command.Parameters.Clear();
+                // The shared command still holds parameters from earlier calls; clearing keeps stale
+                // values from binding.
+                Command.Parameters.Clear();
 
-            Command.Parameters.Add("@identifier", DbType.String).Value = _identifier;
+                Command.Parameters.Add("@identifier", DbType.String).Value = _identifier;
 
-            Command.Parameters.Add("@tpt", DbType.Binary).Value = _tpt;
+                Command.Parameters.Add("@tpt", DbType.Binary).Value = _tpt;
 
-            Command.ExecuteNonQuery();
-
-            Connection.Close();
+                Command.ExecuteNonQuery();
+            }
+            finally
+            {
+                Connection.Close();
+            }
 
             return true;
         }
