@@ -41,7 +41,7 @@ namespace Security.Tests
             {
                 other.Open();
                 other.BeginTransaction();
-                Assert.ThrowsAny<SQLiteException>(() => db.InsertTemplate("locked", new byte[] { 1 }));
+                Assert.False(db.InsertTemplate("locked", new byte[] { 1 }));
             }
             Assert.True(db.InsertTemplate("locked", new byte[] { 1 }));
         }

@@ -70,10 +70,14 @@ namespace Sample_DB.Implementations
 
                 Command.ExecuteNonQuery();
             }
-            finally
+            catch (Exception)
             {
                 Connection.Close();
+
+                return false;
             }
+
+            Connection.Close();
 
             return true;
         }
