@@ -83,10 +83,9 @@ namespace Demo_DataBase
             while (_reader.Read())
             {
                 ret = 0;
-                Int32 idx = 0;
                 // A duplicate finger_id for the same person makes Add throw, because the
                 // dictionaries do not allow repeated keys.
-                idx = Convert.ToInt32(_reader["FINGER_ID"]);
+                Int32 idx = Convert.ToInt32(_reader["FINGER_ID"]);
 
                 // Columns 3 and 4 are finger_image and finger_tpt in the person_tpt table layout;
                 // the first GetBytes call with a null buffer only returns the length.

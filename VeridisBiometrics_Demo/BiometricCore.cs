@@ -163,11 +163,10 @@ namespace VeridisBiometrics_Demo
         /// </summary>
         public bool DuplicateFingers(Demo_DataBase.Person _person)
         {
-            Demo_DataBase.Person person = _person;
             foreach (KeyValuePair<int, byte[]> f1 in _person.fingersTpt)
             {
                 bioTemplate = new BiometricTemplate(f1.Value, BiometricTemplateFormat.MINEX);
-                foreach (KeyValuePair<int, byte[]> f2 in person.fingersTpt)
+                foreach (KeyValuePair<int, byte[]> f2 in _person.fingersTpt)
                 {
                     if (f1.Key == f2.Key)
                         continue;

@@ -160,9 +160,7 @@ namespace Sample_DB.Implementations
             {
                 while (Reader.Read())
                 {
-                    Byte[] temp = GetBytes(Reader);
-
-                    _tpt = temp;
+                    _tpt = GetBytes(Reader);
                 }
             }
             else
