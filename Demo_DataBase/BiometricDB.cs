@@ -18,11 +18,11 @@ namespace Demo_DataBase
         {
             string nameTemp = "";
             DateTime birthTemp = new DateTime();
-            byte[] ph = null;
+            byte[] photoTemp = null;
 
             // Read returns 0 only when a person row with this document exists, so fingers are
             // never stored for an unknown person.
-            if (PersonDB.Read(ref nameTemp, _personId, ref birthTemp, ref ph, _conn, _comm, _reader) != 0)
+            if (PersonDB.Read(ref nameTemp, _personId, ref birthTemp, ref photoTemp, _conn, _comm, _reader) != 0)
             {
                 throw new InvalidOperationException(Properties.Resources.VR_DATABASE_NOT_FOUND);
             }

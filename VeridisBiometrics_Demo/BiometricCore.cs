@@ -136,18 +136,18 @@ namespace VeridisBiometrics_Demo
         /// </summary>
         public bool IdentifyPerson(List<Demo_DataBase.Person> _people, Demo_DataBase.Person _person)
         {
-            foreach (KeyValuePair<int, byte[]> palm in _person.fingersTpt)
+            foreach (KeyValuePair<int, byte[]> fingerTpt in _person.fingersTpt)
             {
-                bioTemplate = new BiometricTemplate(palm.Value, BiometricTemplateFormat.MINEX);
+                bioTemplate = new BiometricTemplate(fingerTpt.Value, BiometricTemplateFormat.MINEX);
                 BiometricIdentification ident = new BiometricIdentification(bioTemplate, SecurityLevel.BIO_SECURITY_MAXIMUM);
                 foreach (Demo_DataBase.Person p in _people)
                 {
                     // Each candidate's templates are reloaded from storage into the person object
                     // before comparing.
                     Demo_DataBase.DataBase.Read(p.Doc, ref p.fingers, ref p.fingersTpt);
-                    foreach (KeyValuePair<int, byte[]> pal in p.fingersTpt)
+                    foreach (KeyValuePair<int, byte[]> candidateTpt in p.fingersTpt)
                     {
-                        BiometricTemplate t1 = new BiometricTemplate(pal.Value, BiometricTemplateFormat.MINEX);
+                        BiometricTemplate t1 = new BiometricTemplate(candidateTpt.Value, BiometricTemplateFormat.MINEX);
                         ComparisonResult r1 = ident.CompareTo(t1);
                         if (r1.Match)
                             return true;
@@ -200,9 +200,9 @@ namespace VeridisBiometrics_Demo
             foreach (Demo_DataBase.Person p in _people)
             {
                 Demo_DataBase.DataBase.Read(p.Doc, ref p.fingers, ref p.fingersTpt);
-                foreach (KeyValuePair<int, byte[]> pal in p.fingersTpt)
+                foreach (KeyValuePair<int, byte[]> candidateTpt in p.fingersTpt)
                 {
-                    BiometricTemplate t1 = new BiometricTemplate(pal.Value, BiometricTemplateFormat.MINEX);
+                    BiometricTemplate t1 = new BiometricTemplate(candidateTpt.Value, BiometricTemplateFormat.MINEX);
                     ComparisonResult r1 = ident.CompareTo(t1);
                     if (r1.Match)
                         return p;
